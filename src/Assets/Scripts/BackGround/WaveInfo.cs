@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+internal struct WaveInfo
+{
+    public float OriginPositon;
+    public float Width;
+    public GameObject Prefab;
+    public Vector2 Velocity;
+    public bool IsHorizontal;
+}

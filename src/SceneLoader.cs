@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SceneLoader : MonoBehaviour
+{
+    void Awake()
+    {
+        Application.targetFrameRate = 144;
+    }
+
+   public void LoadGame()
+    {
+        SceneManager.LoadScene("ProjectileTest");
+    }
+
+    public void LoadGame3d()
+    {
+        Time.timeScale = 2.0f;
+        SceneManager.LoadScene("ProjectileTest");
+    }
+
+    public void LoadMenu()
+    {
+        SceneManager.LoadScene("Menu");
+    }
+
+    public void ExitGame()
+    {
+        Application.Quit();
+    }
+}
