@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 public class MenuUIController : MonoBehaviour
 {
+    public GameObject SceneLoaderGameObject;
 
+    private SceneLoader _sceneLoader;
     private Button NewGameButton;
     private Button NewGame3xButton;
     private Button ExitGameButton;
@@ -15,6 +17,17 @@ public class MenuUIController : MonoBehaviour
         ExitGameButton = transform.Find("Dialog/ButtonGroup/ExitGameButton").GetComponent<Button>();
 
         NewGameButton.Select();
+
+        _sceneLoader = SceneLoaderGameObject.GetComponent<SceneLoader>();
+        NewGameButton.onClick.AddListener(() => {
+            _sceneLoader.LoadGame();
+        });
+        NewGame3xButton.onClick.AddListener(() => {
+            _sceneLoader.LoadGame3d();
+        });
+        ExitGameButton.onClick.AddListener(() => {
+            _sceneLoader.ExitGame();
+        });
 
 
     }
