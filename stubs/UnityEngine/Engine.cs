@@ -79,7 +79,7 @@ namespace UnityEngine
 
         internal static void Wake(GameObject o)
         {
-            if (!o.scene || !o.activeInHierarchy)
+            if (Building || !o.scene || !o.activeInHierarchy)
             {
                 return;
             }

@@ -62,20 +62,14 @@ namespace UnityEngine
         {
             var component = new T { gameObject = this };
             components.Add(component);
-            if (scene && !Engine.Building)
-            {
-                Engine.Wake(this);
-            }
+            Engine.Wake(this);
             return component;
         }
 
         public void SetActive(bool value)
         {
             activeSelf = value;
-            if (scene && !Engine.Building)
-            {
-                Engine.Wake(this);
-            }
+            Engine.Wake(this);
         }
 
         internal GameObject Copy(Dictionary<Object, Object> copies)
