@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 
 var seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 60;
 var hands = new List<(float Time, string Name, string Value)>();
-foreach (var line in Console.IsInputRedirected ? Console.In.ReadToEnd().Split('\n') : [])
+foreach (var line in Console.IsInputRedirected ? Console.In.ReadToEnd().Split('\r', '\n') : [])
 {
     var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     if (parts.Length == 3 && float.TryParse(parts[0], CultureInfo.InvariantCulture, out var time)

@@ -21,6 +21,7 @@ public class SceneLoader : MonoBehaviour
 
     public void LoadMenu()
     {
+        Time.timeScale = 1.0f;
         SceneManager.LoadScene("Menu");
     }
 

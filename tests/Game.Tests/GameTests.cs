@@ -1,5 +1,6 @@
 // The jobs of ../shared/JOBS.md, one test each, then the rules they rest on: through the example's scenes and
 // prefabs and the stand-in's frames, with input set by name and buttons clicked. One class: the tests run in turn.
+using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -67,17 +68,23 @@ public class GameTests
     [Fact]
     public void Menu()
     {
-        foreach (var (button, timeScale) in new[] { ("NewGameButton", 1f), ("NewGame3xButton", 2f) })
+        Load("Menu");
+        foreach (var (button, timeScale) in new[] { ("NewGame3xButton", 2f), ("NewGameButton", 1f) })
         {
-            Load("Menu");
             Assert.Equal("NewGameButton", Engine.Selected.gameObject.name);
             Click(button);
             Engine.Frame();
             Assert.Equal(("ProjectileTest", timeScale), (Engine.Scene, Time.timeScale));
+            GameObject.Find("SceneLoader").GetComponent<SceneLoader>().LoadMenu();
+            Engine.Frame();
         }
-        Load("Menu");
         Click("ExitGameButton");
         Assert.True(Engine.Quitting);
+        // The start reads input with Windows line endings too.
+        var start = Process.Start(new ProcessStartInfo("dotnet", [typeof(Scenes).Assembly.Location, "2"]) { RedirectStandardInput = true, RedirectStandardOutput = true });
+        start.StandardInput.Write("1 click NewGameButton\r\n");
+        start.StandardInput.Close();
+        Assert.Contains("-- scene ProjectileTest loaded", start.StandardOutput.ReadToEnd());
     }
 
     [Fact]
