@@ -63,12 +63,12 @@ public class ControllerBehavior : MonoBehaviour
         {
             _player.FireProjectile(_player.HighProjectile);
         }
-        var xxx = Input.GetAxis("P" + (_player.PlayerID + 1) + "Fire3");
-        if (xxx < -0.5f)
+        var fire3 = Input.GetAxis("P" + (_player.PlayerID + 1) + "Fire3");
+        if (fire3 < -0.5f)
         {
             _player.FireProjectile(_player.VeryHighProjectile);
         }
-        if (xxx > 0.5f)
+        if (fire3 > 0.5f)
         {
             _player.FireProjectile(_player.VeryLowProjectile);
         }
