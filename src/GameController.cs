@@ -173,7 +173,6 @@ public class GameController : MonoBehaviour
                     var projectileScript = go.GetComponent<Projectile>();
                     projectileScript.LifeLength = 25;
                     projectileScript.CanHurtPlayer = true;
-                    var rb2d = go.GetComponent<Rigidbody2D>();
                     projectileScript.FireProjectile(info.Velocity, GameConstants.Teams.Environment);
                 }
                 else
@@ -184,7 +183,6 @@ public class GameController : MonoBehaviour
                     var projectileScript = go.GetComponent<Projectile>();
                     projectileScript.LifeLength = 25;
                     projectileScript.CanHurtPlayer = true;
-                    var rb2d = go.GetComponent<Rigidbody2D>();
                     projectileScript.FireProjectile(info.Velocity, GameConstants.Teams.Environment);
                 }
             }

@@ -36,7 +36,7 @@ public class HPBehavior : MonoBehaviour
     void FixedUpdate()
     {
         var playerScript = _playerTransform.gameObject.GetComponent<PlayerScript>();
-        var lifePercent = (float) playerScript.CurrentLife/(float) playerScript.MaxLife;
+        var lifePercent = (float) playerScript.CurrentLife/playerScript.MaxLife;
         _hpImage.fillAmount = lifePercent;
     }
 }

@@ -38,7 +38,7 @@ public class PlayerScript : MonoBehaviour
     private void Awake()
     {
         _lastFire = -10;
-        _gameController = GameObject.Find("GameController").GetComponent<GameController>(); ;
+        _gameController = GameObject.Find("GameController").GetComponent<GameController>();
         _audioSources = GetComponents<AudioSource>();
         _sr = transform.Find("Player").GetComponent<SpriteRenderer>();
         _rb2d = GetComponent<Rigidbody2D>();
@@ -72,7 +72,6 @@ public class PlayerScript : MonoBehaviour
 
             projectile.FireProjectile(direction, Team);
 
-            var sound = (int)Team*4 + (int) projectile.Frequency;
             if (!_audioSources[(int) projectile.Frequency].isPlaying)
             {
                 _audioSources[(int)projectile.Frequency].Play();
