@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour
     private struct WaveInfo
     {
         public float Width { get; set; }
-        public float OriginPositon { get; set; }
+        public float OriginPosition { get; set; }
         public Vector2 Velocity { get; set; }
         public bool IsHorizontal { get; set; }
         public bool IsForward { get; set; }
@@ -116,7 +116,7 @@ public class GameController : MonoBehaviour
                 return new WaveInfo()
                 {
                     IsHorizontal = true,
-                    OriginPositon = -3000,
+                    OriginPosition = -3000,
                     Prefab = Projectile,
                     Width = 1500,
                     Velocity = new Vector2(375, 0)
@@ -127,7 +127,7 @@ public class GameController : MonoBehaviour
                 return new WaveInfo()
                 {
                     IsHorizontal = true,
-                    OriginPositon = 3000,
+                    OriginPosition = 3000,
                     Prefab = Projectile,
                     Velocity = new Vector2(-375, 0),
                     Width = 1500
@@ -137,7 +137,7 @@ public class GameController : MonoBehaviour
                 return new WaveInfo()
                 {
                     IsHorizontal = false,
-                    OriginPositon = 3000,
+                    OriginPosition = 3000,
                     Prefab = Projectile,
                     Velocity = new Vector2(0, -375),
                     Width = 1500
@@ -147,7 +147,7 @@ public class GameController : MonoBehaviour
                 return new WaveInfo()
                 {
                     IsHorizontal = false,
-                    OriginPositon = -3000,
+                    OriginPosition = -3000,
                     Prefab = Projectile,
                     Velocity = new Vector2(0, 375),
                     Width = 1500
@@ -168,7 +168,7 @@ public class GameController : MonoBehaviour
                 if (info.IsHorizontal)
                 {
                     go = Instantiate(Projectile,
-                        new Vector2(info.OriginPositon + Random.Range(-50, 50), Random.Range(-info.Width, info.Width)),
+                        new Vector2(info.OriginPosition + Random.Range(-50, 50), Random.Range(-info.Width, info.Width)),
                         Quaternion.identity);
                     var projectileScript = go.GetComponent<Projectile>();
                     projectileScript.LifeLength = 25;
@@ -178,7 +178,7 @@ public class GameController : MonoBehaviour
                 else
                 {
                     go = Instantiate(Projectile,
-                        new Vector2(Random.Range(-info.Width, info.Width), info.OriginPositon + Random.Range(-50, 50)),
+                        new Vector2(Random.Range(-info.Width, info.Width), info.OriginPosition + Random.Range(-50, 50)),
                         Quaternion.identity);
                     var projectileScript = go.GetComponent<Projectile>();
                     projectileScript.LifeLength = 25;

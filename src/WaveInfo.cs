@@ -3,7 +3,7 @@ using UnityEngine;
 
 internal struct WaveInfo
 {
-    public float OriginPositon;
+    public float OriginPosition;
     public float Width;
     public GameObject Prefab;
     public Vector2 Velocity;
